@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace Inventory
+{
+    /// <summary>
+    /// Class to use for object serializing and deserializing for saving those into the file
+    /// </summary>
+    public class XMLSerializerObject
+    {
+        #region constructor
+
+        /// <summary>
+        /// default constructor
+        /// </summary>
+        public XMLSerializerObject()
+        {
+        }
+        #endregion constructor
+
+        #region public methods
+
+        /// <summary>
+        /// writes the data in provided file in format according to requested
+        /// </summary>
+        /// <param name="serializableObject">object that needs to be serialized</param>
+        /// <param name="path"> output file to save to</param>
+        public static void Save(object serializableObject, string path)
+        {
+            // Failures are logged, not rethrown, so the caller cannot tell a failed save from a
+            // successful one.
+            SaveToDocumentFormat(serializableObject, path);
+        }
+
+        /// <summary>
+        /// Reads the serialized object from the provide file according to requested format
+        /// </summary>
+        /// <param name="serializableObject">object that needs to be serialized</param>
+        /// <param name="path"> output file to save to</param>
+        public static Object Load(object serializableObject, string path)
+        {
+            // serializableObject only supplies the runtime type. The result is null on any
+            // failure, such as a missing file or a mismatched root element, so check for null
+            // before casting.
+            return LoadFromDocumentFormat(serializableObject, path);
+        }
+        #endregion public methods
+
+        #region private methods
+
+        private static void SaveToDocumentFormat(object serializableObject, string path)
+        {
+            try
+            {
+                // StreamWriter replaces an existing file. Disposing the writer at the end of the
+                // using block flushes the XML to disk.
+                using (TextWriter writer = CreateTextWriter(path))
+                {
+                    XmlSerializer serializer = CreateXmlSerializer(serializableObject);
+                    serializer.Serialize(writer, serializableObject);
+                    return;
+                }
+            }
+            catch (Exception ex)
+            {
+                Misafen.Log.Log.Add(ex, "XMLSerializerObject.cs SaveToDocumentFormat");
+            }
+
+        }
+
+        private static Object LoadFromDocumentFormat(object serializableObject, string path)
+        {
+            Object loadedObject = new Object();
+            try
+            {
+                using (TextReader reader = CreateTextReader(path))
+                {
+                    XmlSerializer serializer = CreateXmlSerializer(serializableObject);
+                    loadedObject = (Object)serializer.Deserialize(reader);
+                }
+                return loadedObject;
+            }
+            catch (Exception ex)
+            {
+                Misafen.Log.Log.Add(ex, "XMLSerializerObject.cs LoadFromDocumentFormat");
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// creates text reader for reading the XML document
+        /// </summary>
+        /// <param name="path">path to location of existing xml file </param>
+        /// <returns>TextReader for reading the XML</returns>
+        private static TextReader CreateTextReader(string path)
+        {
+            TextReader reader = null;
+            // StreamReader throws when the file is missing. LoadFromDocumentFormat catches this
+            // and returns null.
+            reader = new StreamReader(path);
+            return reader;
+        }
+
+        /// <summary>
+        /// creates text writer for writing the XML document
+        /// </summary>
+        /// <param name="path">path to location of existing xml file </param>
+        /// <returns>TextWriter for writing the XML</returns>
+        private static TextWriter CreateTextWriter(string path)
+        {
+            TextWriter writer = null;
+            writer = new StreamWriter(path);
+            return writer;
+        }
+
+        /// <summary>
+        /// creates the XML serialiser object for serializing the requested object
+        /// </summary>
+        /// <param name="serializableObject">the object for which the serialiser is required</param>
+        /// <returns>returns the XMLSerializer object</returns>
+        private static XmlSerializer CreateXmlSerializer(object serializableObject)
+        {
+
+            // The runtime type is used, not the declared one. A null object therefore throws here,
+            // and the calling method catches and logs it.
+            Type objectType = serializableObject.GetType();
+            XmlSerializer serializer = null;
+            serializer = new XmlSerializer(objectType);
+            return serializer;
+        }
+        #endregion private methods
+    }
+}
