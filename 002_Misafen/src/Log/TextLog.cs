@@ -4,27 +4,6 @@ using System.IO;
 
 namespace Misafen.Log
 {
-    public enum Level: byte
-    {
-        Message = 1,
-        Debug = 2,
-        Event = 3,
-        Warning = 4,
-        Error = 5,
-        Exception = 6,
-    };
-
-    public interface ILogger
-    {
-        bool MultiSession { get; set; }
-        bool SplitByDay { get; set; }
-        bool TimeStamp { get; set; }
-
-        void AddText(Level level, string text);
-        void Close();
-        void Open();
-    };
-
     /// <summary>
     /// Each entry opens the file, writes one line and closes it again, so no handle stays open
     /// between entries.

@@ -137,13 +137,13 @@ namespace Misafen.Data.Sqlite
 				catch (SQLiteException sqlEx)
 				{
 					sError = sqlEx.Message;
-					Log.Log.Add(Log.Level.ERR, "ExeScalar()" + sError);
+					Log.Log.Add(Log.Level.Error, "ExeScalar()" + sError);
 					return null;
 				}
 				catch (Exception ex)
 				{
 					sError = ex.Message;
-					Log.Log.Add(Log.Level.ERR, "ExeScalar()" + sError);
+					Log.Log.Add(Log.Level.Error, "ExeScalar()" + sError);
 					return null;
 				}
 				finally
@@ -237,7 +237,7 @@ namespace Misafen.Data.Sqlite
 								this.Connection.Close();
 
 							SQLiteConnection.CreateFile(this.m_DataBaseName);
-							Log.Log.Add(Log.Level.INFO, "Created db: " + this.m_DataBaseName);
+							Log.Log.Add(Log.Level.Message, "Created db: " + this.m_DataBaseName);
 							return true;
 						}
 						else
@@ -253,7 +253,7 @@ namespace Misafen.Data.Sqlite
 							if (fi.Length < 2500)
 							{
 								SQLiteConnection.CreateFile(this.m_DataBaseName);
-								Log.Log.Add(Log.Level.INFO, "Created db: " + this.m_DataBaseName);
+								Log.Log.Add(Log.Level.Message, "Created db: " + this.m_DataBaseName);
 								return true;
 							}
 							return true;
@@ -304,7 +304,7 @@ namespace Misafen.Data.Sqlite
 						// The file must already exist, so CreateDb has to run first; opening a
 						// missing file is not used to create it.
 						sError = "CreateTable() - File " + this.m_DataBaseName + " doesn't exist !";
-						Log.Log.Add(Log.Level.FATAL, " CreateTable() - File " + this.m_DataBaseName + " doesn't exist !");
+						Log.Log.Add(Log.Level.Error, " CreateTable() - File " + this.m_DataBaseName + " doesn't exist !");
 						return false;
 					}
 
@@ -312,7 +312,7 @@ namespace Misafen.Data.Sqlite
 					// The SQL text runs unchanged, so it may hold any statement, not only CREATE
 					// TABLE.
 					this.mySqliteCommand.ExecuteNonQuery();
-					Log.Log.Add(Log.Level.INFO, "Created table: " + sSQLCreate);
+					Log.Log.Add(Log.Level.Message, "Created table: " + sSQLCreate);
 					return true;
 				}
 				catch (Exception ex)
@@ -360,7 +360,7 @@ namespace Misafen.Data.Sqlite
 				else
 				{
 					sError = "CreateIndex() - File " + this.m_DataBaseName + " doesn't exist !";
-					Log.Log.Add(Log.Level.FATAL, "CreateIndex() - File " + this.m_DataBaseName + " doesn't exist !");
+					Log.Log.Add(Log.Level.Error, "CreateIndex() - File " + this.m_DataBaseName + " doesn't exist !");
 					return false;
 				}
 
@@ -750,7 +750,7 @@ namespace Misafen.Data.Sqlite
 				// commit and rollback calls do nothing.
 				if (System.IO.File.Exists(Inventory.Program.setPostavke.Paths.DBPath) == false)
 				{
-					Log.Log.Add(Log.Level.FATAL, " BeginTransaction() - File " + Inventory.Program.setPostavke.Paths.DBPath + " doesn't exist !");
+					Log.Log.Add(Log.Level.Error, " BeginTransaction() - File " + Inventory.Program.setPostavke.Paths.DBPath + " doesn't exist !");
 					return;
 				}
 
