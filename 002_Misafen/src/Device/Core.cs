@@ -365,6 +365,7 @@ namespace Misafen.Device
         /// group of four bytes, so every uint starts on a multiple of four; for example,
         /// BatteryLifeTime sits at offset 4.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class SYSTEM_POWER_STATUS_EX2
         {
 
@@ -390,6 +391,7 @@ namespace Misafen.Device
             public byte BatteryChemistry;
         }
 
+        [StructLayout(LayoutKind.Sequential)]
         public class SYSTEM_POWER_STATUS_EX
         {
 
