@@ -84,6 +84,7 @@ namespace Misafen.Controls
         public Sat()
         {
             InitializeComponent();
+            RefreshTime();
         }
 
         #endregion
