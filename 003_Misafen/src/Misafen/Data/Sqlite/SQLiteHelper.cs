@@ -296,7 +296,7 @@ namespace Misafen.Data.Sqlite
                                     // the name is at 13–42, the price at 43–52 and the code at
                                     // 53–58. A line shorter than this layout throws and aborts the
                                     // whole import.
-                                    sqlParameter_artikl_mpc.Value = line.Substring(0, app._BarcodeFieldLen);
+                                    sqlParameter_artikl_barcode.Value = line.Substring(0, app._BarcodeFieldLen);
                                     sqlParameter_artikl_naziv.Value = line.Substring(app._BarcodeFieldLen, app._NazivFieldLen);
 
                                     //Citanje iz statickog formata s fiksnim duljinama polja
@@ -306,6 +306,7 @@ namespace Misafen.Data.Sqlite
                                     {
                                         sCijenaRobe = Convert.ToString(Convert.ToDouble(sCijenaRobe) / 100);
                                     }
+                                    sqlParameter_artikl_mpc.Value = sCijenaRobe;
 
                                     // A code width of zero or less stores NULL as the id.
                                     if (app._SifraFieldLen > 0)
