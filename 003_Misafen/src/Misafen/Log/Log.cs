@@ -52,8 +52,8 @@ namespace Misafen.Log
 
 
         /// <summary>
-        /// After each entry, the finally block runs DeleteLog with sFileName resolved as the
-        /// directory and a 5-day retention.
+        /// After each entry, the finally block runs DeleteLog on the folder of sFileName with a
+        /// 5-day retention.
         /// </summary>
         public static void Add(Level infoLevel, string text)
         {
@@ -75,7 +75,7 @@ namespace Misafen.Log
             finally
             {
                 
-                    DeleteLog(@Path.GetFullPath(@sFileName), 5);
+                    DeleteLog(Path.GetDirectoryName(Path.GetFullPath(@sFileName)), 5);
                
             }
         }
@@ -106,7 +106,7 @@ namespace Misafen.Log
             finally
             {
                
-                    DeleteLog(@Path.GetFullPath(@sFileName), 5);
+                    DeleteLog(Path.GetDirectoryName(Path.GetFullPath(@sFileName)), 5);
               
             }
         }
