@@ -159,8 +159,7 @@ namespace Inventory.Tests
             using (Forma f = new Forma(b))
             {
                 f.Unos("3850001000011", sKolicina);
-                Assert.Equal(1, f.Boxes.Shown.Count);
-                Assert.StartsWith("UPOZORENJE: ", f.Boxes.Shown[0]);
+                Assert.StartsWith("UPOZORENJE: ", Assert.Single(f.Boxes.Shown));
                 Assert.True(f.Kolicina.Enabled);
                 Assert.False(f.Barkod.Enabled);
                 Assert.Empty(b.Izlazni());
