@@ -107,7 +107,16 @@ namespace Inventory.Tests
         {
             Environment.SetEnvironmentVariable("LASER_INPUT", b.Laser);
             F = new frmInventura2();
-            F.Show();
+            try
+            {
+                F.Show();
+            }
+            catch
+            {
+                // A timer left running would answer the next test's message boxes
+                Boxes.Dispose();
+                throw;
+            }
             Ui.Pump(50);
         }
 
