@@ -63,6 +63,60 @@ namespace Inventory.Tests
                 Assert.Equal("INFO: Ne postoji takav zapis !", f.Boxes.Shown[0]);
                 Assert.StartsWith("POTVRDA: ", f.Boxes.Shown[1]);
                 Assert.Equal(new[] { "1234567890|5|NOVI ARTIKAL|123456|0.00|" }, b.Izlazni());
+
+                // The next article takes none of the new article's unit and stock
+                f.Unos("3850001000011", "1");
+                Assert.Equal("|", Baza.Sql(b.Izlaz, "SELECT jedinica_mjere || '|' || zaliha FROM artikli_izlaz ORDER BY id DESC LIMIT 1"));
+            }
+        }
+
+        [Fact]
+        public void Without_quantity_entry_a_scan_or_a_new_article_stores_one_piece()
+        {
+            using (Baza b = new Baza())
+            {
+                Program.setPostavke.Aplikacija.AllowQntyEntry = 0;
+                Program.setfileSistemDef.OUT_BATCH_LEN = 0;
+                using (Forma f = new Forma(b))
+                {
+                    Ui.Enter(f.Barkod, "3850001000011");
+                    Ui.Enter(f.Barkod, "1234567890");
+                    Assert.Equal(new[] { "1234567890|1|NOVI ARTIKAL|123456|0.00|", "3850001000011|1|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
+                    Assert.True(f.Barkod.Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void An_article_chosen_by_name_is_counted_with_its_own_data()
+        {
+            using (Baza b = new Baza())
+            using (Forma f = new Forma(b))
+            {
+                // The name search tab is taken off the form at load; put back, it works as designed
+                f.Tabovi.TabPages.Add((TabPage)Ui.Field(f.F, "tabPage_Naziv"));
+                TextBox naziv = f.C<TextBox>("txtBoxNaziv");
+                ListView nadeni = f.C<ListView>("sortListViewNaziv");
+                f.Unos("3850001000028", "1");
+
+                f.Tabovi.SelectedIndex = 3;
+                Ui.Enter(naziv, "čok");
+                nadeni.Items[0].Selected = true;
+                Ui.ItemActivate(nadeni);
+                Assert.Equal("3850001000011", f.Barkod.Text);
+                Ui.Enter(f.Kolicina, "2");
+                Assert.Equal("3850001000011|2|ČOKOLADA MLIJEČNA|A100|12.50|", b.Izlazni()[0]);
+
+                // Without the price column the code is still found in the last column
+                Program.setfileSistemDef.IN_CIJENA_LEN = 0;
+                f.Tabovi.SelectedIndex = 3;
+                Ui.Enter(naziv, "kava");
+                nadeni.Items[0].Selected = true;
+                Ui.ItemActivate(nadeni);
+                Assert.Equal("KAVA\r\nIntŠif: A101", f.Opis.Text);
+                Ui.Enter(f.Kolicina, "3");
+                Assert.Equal("3850001000028|3|KAVA|A101||", b.Izlazni()[0]);
+                Assert.Empty(f.Boxes.Shown);
             }
         }
 
@@ -128,6 +182,18 @@ namespace Inventory.Tests
                 Assert.StartsWith("POTVRDA: ", f.Boxes.All);
                 Assert.Equal(new[] { "3850001000011|1|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
                 Assert.Empty(zadnji.Items);
+
+                // After an edit in PREGLED the list shows that row, and that row is the one deleted
+                f.Unos("3850001000028", "2");
+                DataGrid pregled = f.C<DataGrid>("dgPregled");
+                f.Tabovi.SelectedIndex = 1;
+                pregled.CurrentCell = new DataGridCell(1, 0);
+                Ui.DoubleClick(pregled);
+                Ui.Enter(f.Kolicina, "5");
+                Assert.Equal("3850001000011", zadnji.Items[0].Text);
+                zadnji.Items[0].Selected = true;
+                Ui.ItemActivate(zadnji);
+                Assert.Equal(new[] { "3850001000028|2|KAVA|A101|24.99|" }, b.Izlazni());
             }
         }
 
@@ -183,9 +249,12 @@ namespace Inventory.Tests
         [Fact]
         public void Form_shows_battery_and_clock_changes_tabs_and_Esc_on_empty_barcode_ends_it()
         {
+            List<Timer> satovi = new List<Timer>();
             using (Baza b = new Baza())
             using (Forma f = new Forma(b))
             {
+                satovi.Add((Timer)Ui.Field(f.C<Control>("sat1"), "timer1"));
+                satovi.Add((Timer)Ui.Field(f.C<Control>("batteryStatusBar1"), "timer"));
                 Assert.Equal("AC", Ui.Field(f.C<Control>("batteryStatusBar1"), "progBarText"));
                 Assert.Matches(@"^\d\d\.\d\d\.\d{4} \d\d:\d\d:\d\d$", f.C<Label>("lblDisplay").Text);
                 Assert.Equal(new[] { "UNOS", "PREGLED", "ISTI" }, new[] { f.Tabovi.TabPages[0].Text, f.Tabovi.TabPages[1].Text, f.Tabovi.TabPages[2].Text });
@@ -203,6 +272,8 @@ namespace Inventory.Tests
                 Ui.Key(f.Barkod, (char)27);
                 Assert.Equal(DialogResult.Cancel, f.F.DialogResult);
             }
+            // A closed form leaves no clock or battery timer running
+            Assert.All(satovi, t => Assert.False(t.Enabled));
         }
 
         [Fact]

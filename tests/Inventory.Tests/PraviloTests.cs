@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -60,6 +61,30 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void SqliteHelper_binds_parameters_and_holds_statements_in_a_transaction()
+        {
+            using (Baza b = new Baza(false))
+            {
+                SqliteHelper dh = new SqliteHelper();
+                string sError = "";
+                dh.SetSqliteHelperDB(b.Izlaz);
+                Assert.True(dh.CreateDb(ref sError) && dh.CreateTable("CREATE TABLE t (a text, b text)", ref sError));
+                Assert.Equal(1, dh.ExecuteNonQuery("INSERT INTO t VALUES (@a, @b)", new[] { new SQLiteParameter("@a", "x"), new SQLiteParameter("@b", "y") }, ref sError));
+                Assert.Equal("y", dh.ExeScalar("SELECT b FROM t WHERE a = @a", System.Data.CommandType.Text, new[] { new SQLiteParameter("@a", "x") }, ref sError));
+
+                // A rolled back transaction, then a committed one
+                dh.BeginTransaction();
+                dh.ExecuteNonQuery("INSERT INTO t VALUES ('r', 'r')", ref sError);
+                dh.ExecuteNonQuery("INSERT INTO t VALUES ('s', 's')", ref sError);
+                dh.RollBackTransaction();
+                dh.BeginTransaction();
+                dh.ExecuteNonQuery("INSERT INTO t VALUES ('c', 'c')", ref sError);
+                dh.CommitTransaction();
+                Assert.Equal("x,c", Baza.Sql(b.Izlaz, "SELECT group_concat(a) FROM t"));
+            }
+        }
+
+        [Fact]
         public void Output_rows_change_only_one_known_row()
         {
             using (Baza b = new Baza(false))
@@ -76,6 +101,8 @@ namespace Inventory.Tests
                 Assert.False(cIP.DeleteRecord(nId + 1, ref sError));
                 Assert.True(cIP.UpdateRecordById(nId, "5", ref sError));
                 Assert.Equal("5", cIP.GetAllIzlazniPodaci(ref sError)[0].Kolicina);
+                // A second read of the same instance lists the row once
+                Assert.Single(cIP.GetAllIzlazniPodaci(ref sError));
                 Assert.True(cIP.DeleteRecord(nId, ref sError));
                 Assert.Equal("0", cIP.GetNumberOfRecords());
                 cIP.CloseIzlazConn(b.Izlaz);
@@ -117,6 +144,17 @@ namespace Inventory.Tests
             Assert.True(fs.IN_CIJENA_LEN > 0 && fs.IN_JM_LEN > 0 && fs.IN_ZALIHA_LEN > 0);
 
             Assert.Null(XMLSerializerObject.Load(new Postavke(), Path.Combine(sDir, "nema.xml")));
+
+            // A save that fails says so and leaves the file as it was
+            using (Baza b = new Baza(false))
+            {
+                string sFile = Path.Combine(b.Dir, "Postavke.xml");
+                p.Paths.DBPath = "druga.db";
+                Assert.True(XMLSerializerObject.Save(p, sFile));
+                Assert.Equal("druga.db", ((Postavke)XMLSerializerObject.Load(new Postavke(), sFile)).Paths.DBPath);
+                Assert.False(XMLSerializerObject.Save(new Dictionary<string, string>(), sFile));
+                Assert.Equal("druga.db", ((Postavke)XMLSerializerObject.Load(new Postavke(), sFile)).Paths.DBPath);
+            }
         }
 
         [Fact]

@@ -26,11 +26,11 @@ namespace Inventory
         /// </summary>
         /// <param name="serializableObject">object that needs to be serialized</param>
         /// <param name="path"> output file to save to</param>
-        public static void Save(object serializableObject, string path)
+        public static bool Save(object serializableObject, string path)
         {
-            // Failures are logged, not rethrown, so the caller cannot tell a failed save from a
-            // successful one.
-            SaveToDocumentFormat(serializableObject, path);
+            // Failures are logged, not rethrown; the result tells the caller whether the save
+            // worked.
+            return SaveToDocumentFormat(serializableObject, path);
         }
 
         /// <summary>
@@ -49,22 +49,31 @@ namespace Inventory
 
         #region private methods
 
-        private static void SaveToDocumentFormat(object serializableObject, string path)
+        private static bool SaveToDocumentFormat(object serializableObject, string path)
         {
             try
             {
-                // StreamWriter replaces an existing file. Disposing the writer at the end of the
-                // using block flushes the XML to disk.
-                using (TextWriter writer = CreateTextWriter(path))
+                // The XML is made in memory first, so an object that cannot be serialized leaves
+                // the existing file as it was.
+                using (MemoryStream ms = new MemoryStream())
+                using (StreamWriter xml = new StreamWriter(ms))
                 {
                     XmlSerializer serializer = CreateXmlSerializer(serializableObject);
-                    serializer.Serialize(writer, serializableObject);
-                    return;
+                    serializer.Serialize(xml, serializableObject);
+                    xml.Flush();
+                    // StreamWriter replaces an existing file. Disposing the writer at the end of
+                    // the using block flushes the XML to disk.
+                    using (TextWriter writer = CreateTextWriter(path))
+                    {
+                        writer.Write(xml.Encoding.GetString(ms.ToArray()));
+                        return true;
+                    }
                 }
             }
             catch (Exception ex)
             {
                 Misafen.Log.Log.Add(ex, "XMLSerializerObject.cs SaveToDocumentFormat");
+                return false;
             }
 
         }

@@ -201,6 +201,7 @@ namespace Inventory
 
             // determin form DPI
             float fDPIy = gg.DpiY;
+            gg.Dispose();
             if (frm.bInitialScale == true)
             {
                 if (PLATFORM == "PocketPC")

@@ -90,17 +90,27 @@ namespace Inventory
             if (Program.setfileSistemDef.IN_CIJENA_LEN > 0)
                 itm.SubItems.Add(cUTmp.Cijena.ToString());
             else
+            {
+                // An empty sub-item keeps the later ones under their own headers
                 lVLastArticle.Columns[4].Width = 0;
+                itm.SubItems.Add(String.Empty);
+            }
             // Working with batch
             if (Program.setfileSistemDef.OUT_BATCH_LEN > 0)
                 itm.SubItems.Add(Batch);
             else
+            {
                 lVLastArticle.Columns[5].Width = 0;
+                itm.SubItems.Add(String.Empty);
+            }
             // Working with JM
             if (Program.setfileSistemDef.IN_JM_LEN > 0)
                 itm.SubItems.Add(cUTmp.Jedinica_mjere);
             else
+            {
                 lVLastArticle.Columns[6].Width = 0;
+                itm.SubItems.Add(String.Empty);
+            }
             // Working with Zaliha
             if (Program.setfileSistemDef.IN_ZALIHA_LEN > 0)
                 itm.SubItems.Add(cUTmp.Zaliha.ToString());
@@ -340,6 +350,8 @@ namespace Inventory
                         {
                             foreach (clsUlazniPodaci itm in IstiArtikli)
                             {
+                                // Starts empty, so nothing of the previous article is stored with this one
+                                cUTmp = new clsUlazniPodaci();
                                 txtBarkod.Text = itm.Barcode;
                                 if (!String.IsNullOrEmpty(itm.Naziv))
                                 {
@@ -390,6 +402,8 @@ namespace Inventory
                         {
                             foreach (clsUlazniPodaci itm in IstiArtikli)
                             {
+                                // Starts empty, so nothing of the previous article is stored with this one
+                                cUTmp = new clsUlazniPodaci();
                                 txtBarkod.Text = itm.Barcode;
                                 if (!String.IsNullOrEmpty(itm.Naziv))
                                 {
@@ -755,27 +769,42 @@ namespace Inventory
 
                 bUnosByNaziv = true;
                 int nIndx = sortListViewNaziv.SelectedIndices[0];
+                // Sub-items follow FillFoundNaziv's columns: Naziv, Barkod, then Cijena, JM and Zaliha
+                // where their length is set, and Šifra last
+                int nJM = Program.setfileSistemDef.IN_CIJENA_LEN > 0 ? 3 : 2;
+                int nZaliha = Program.setfileSistemDef.IN_JM_LEN > 0 ? nJM + 1 : nJM;
+                int nSifra = sortListViewNaziv.Items[nIndx].SubItems.Count - 1;
                 txtBarkod.Text = sortListViewNaziv.Items[nIndx].SubItems[1].Text;
                 txtBoxDesc.Text = sortListViewNaziv.Items[nIndx].SubItems[0].Text;
+                // The chosen article is the one stored with the quantity
+                cUTmp = new clsUlazniPodaci();
+                cUTmp.Naziv = sortListViewNaziv.Items[nIndx].SubItems[0].Text;
+                cUTmp.Sifra = sortListViewNaziv.Items[nIndx].SubItems[nSifra].Text;
 
                 // Cijena
+                if (Program.setfileSistemDef.IN_CIJENA_LEN > 0)
+                    cUTmp.Cijena = sortListViewNaziv.Items[nIndx].SubItems[2].Text;
                 if (Program.setfileSistemDef.IN_CIJENA_LEN > 0 && sortListViewNaziv.Items[nIndx].SubItems[2].Text != "0")
                 {
                     txtBoxDesc.Text = txtBoxDesc.Text + "\r\nCijena: " + sortListViewNaziv.Items[nIndx].SubItems[2].Text;
                 }
                 // JM
-                if (Program.setfileSistemDef.IN_JM_LEN > 0 && !String.IsNullOrEmpty(sortListViewNaziv.Items[nIndx].SubItems[3].Text))
+                if (Program.setfileSistemDef.IN_JM_LEN > 0)
+                    cUTmp.Jedinica_mjere = sortListViewNaziv.Items[nIndx].SubItems[nJM].Text;
+                if (Program.setfileSistemDef.IN_JM_LEN > 0 && !String.IsNullOrEmpty(sortListViewNaziv.Items[nIndx].SubItems[nJM].Text))
                 {
-                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nJM: " + sortListViewNaziv.Items[nIndx].SubItems[3].Text;
+                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nJM: " + sortListViewNaziv.Items[nIndx].SubItems[nJM].Text;
                 }
                 // Sifra
-                if (!String.IsNullOrEmpty(sortListViewNaziv.Items[nIndx].SubItems[5].Text))
+                if (!String.IsNullOrEmpty(sortListViewNaziv.Items[nIndx].SubItems[nSifra].Text))
                 {
-                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nIntŠif: " + sortListViewNaziv.Items[nIndx].SubItems[5].Text;
+                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nIntŠif: " + sortListViewNaziv.Items[nIndx].SubItems[nSifra].Text;
                 }
                 // Zaliha
-                if (Program.setfileSistemDef.IN_ZALIHA_LEN > 0 && sortListViewNaziv.Items[nIndx].SubItems[4].Text != "0")
-                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nZaliha: " + sortListViewNaziv.Items[nIndx].SubItems[4].Text;
+                if (Program.setfileSistemDef.IN_ZALIHA_LEN > 0)
+                    cUTmp.Zaliha = sortListViewNaziv.Items[nIndx].SubItems[nZaliha].Text;
+                if (Program.setfileSistemDef.IN_ZALIHA_LEN > 0 && sortListViewNaziv.Items[nIndx].SubItems[nZaliha].Text != "0")
+                    txtBoxDesc.Text = txtBoxDesc.Text + "\r\nZaliha: " + sortListViewNaziv.Items[nIndx].SubItems[nZaliha].Text;
 
                 txtBarkod.Enabled = false;
                 txtKolicina.Enabled = true;
@@ -844,7 +873,9 @@ namespace Inventory
                 }
                 if (MBox.MB("", 3))
                 {
-                    int Id = cIP.GetMaxRecId(ref error);
+                    // A row shown after an edit in PREGLED carries its record's id; any other row is the newest
+                    object oId = lVLastArticle.Items[lVLastArticle.SelectedIndices[0]].Tag;
+                    int Id = oId != null ? (int)oId : cIP.GetMaxRecId(ref error);
                     if (error.ToUpper() == "OK")
                     {
                         if (cIP.DeleteRecord(Id, ref error))
@@ -952,6 +983,11 @@ namespace Inventory
                                 {
                                     EnableBatchBox();
                                 }
+                                else
+                                {
+                                    // With the quantity box off this stores one piece at once
+                                    EnableKolicinaBox();
+                                }
                             }
                         }
                         else
@@ -985,6 +1021,10 @@ namespace Inventory
                                         {
                                             EnableKolicinaBox();
                                         }
+                                        else if (Program.setfileSistemDef.OUT_BATCH_LEN > 0)
+                                            EnableBatchBox();
+                                        else
+                                            EnableKolicinaBox();
                                     }
                                 }
                                 else
@@ -1128,12 +1168,14 @@ namespace Inventory
                                 }
                                 this.EnableBarcodeBox();
                                 FillLastArticle(String.Empty, String.Empty);
+                                lVLastArticle.Items[0].Tag = cIP.Id;
                             }
                             else
                             {
                                 if (cIP.UpdateRecordById(cIP.Id, txtKolicina.Text.Trim(), ref _sError))
                                 {
                                     FillLastArticle(txtKolicina.Text.Trim(), txtBoxBatch.Text.Trim());
+                                    lVLastArticle.Items[0].Tag = cIP.Id;
                                     EnableBarcodeBox();
                                 }
                                 else
@@ -1367,6 +1409,7 @@ namespace Inventory
                 cIP.Id = (int)dgIstiArtikli[cell.RowNumber, 0];
                 txtBarkod.Text = (string)dgIstiArtikli[cell.RowNumber, 1];
                 txtBoxDesc.Text = (string)dgIstiArtikli[cell.RowNumber, 2] + "\r\n";
+                cUTmp = new clsUlazniPodaci();
                 cUTmp.Naziv = (string)dgIstiArtikli[cell.RowNumber, 2];
                 // Sifra
                 if (!String.IsNullOrEmpty((string)dgIstiArtikli[cell.RowNumber, 3]))

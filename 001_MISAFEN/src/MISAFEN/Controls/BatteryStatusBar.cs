@@ -146,19 +146,28 @@ namespace Misafen.Controls
 
             pe.Graphics.Clear(this.BackColor);
         
-            Pen p = new Pen(this.borderColor);
-
-            pe.Graphics.DrawRectangle(p, 0, 0, this.Width - 1, this.Height - 1);
+            using (Pen p = new Pen(this.borderColor))
+                pe.Graphics.DrawRectangle(p, 0, 0, this.Width - 1, this.Height - 1);
 
             // Width scales with currentValue as a percentage; with Width 100 and 30 the fill is 30
             // pixels.
-            pe.Graphics.FillRectangle(new SolidBrush(this.valColor), 1, 1, this.Width * currentValue / 100, this.Height - 2 );
+            using (SolidBrush b = new SolidBrush(this.valColor))
+                pe.Graphics.FillRectangle(b, 1, 1, this.Width * currentValue / 100, this.Height - 2 );
 
             if (this.progBarText != string.Empty)
             {
-                Font font = new Font("Tahoma", 9, FontStyle.Bold);
-                pe.Graphics.DrawString(progBarText, font, new SolidBrush(this.BorderColor), 1, 0);
+                using (Font font = new Font("Tahoma", 9, FontStyle.Bold))
+                using (SolidBrush b = new SolidBrush(this.BorderColor))
+                    pe.Graphics.DrawString(progBarText, font, b, 1, 0);
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // The timer stops with the control
+            if (disposing)
+                timer.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>

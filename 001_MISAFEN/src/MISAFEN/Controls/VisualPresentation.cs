@@ -134,8 +134,10 @@ namespace Misafen.Controls
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.lblDisplay = new System.Windows.Forms.Label();
-            this.timer1 = new System.Windows.Forms.Timer();
+            // In components, so Dispose stops the timer with the control
+            this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // lblDisplay

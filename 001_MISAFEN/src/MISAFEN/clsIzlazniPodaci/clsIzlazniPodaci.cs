@@ -446,6 +446,8 @@ namespace Misafen.clsIzlazniPodaci
         public List<clsIzlazniPodaci> GetAllIzlazniPodaci(ref string sError)
         {
             sError = "OK";
+            // A new list each call, so a second read does not repeat the rows of the first
+            lstIzlazniPodaci = new List<clsIzlazniPodaci>();
             string sSQL = "SELECT id, barcode,kolicina,naziv,cijena, sifra,jedinica_mjere,zaliha,datum_unosa, batch from artikli_izlaz ORDER by id desc";
             myDataReader = dh.DataReader(sSQL, ref sError);
             try

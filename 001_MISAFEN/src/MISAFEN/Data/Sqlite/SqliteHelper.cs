@@ -111,6 +111,8 @@ namespace Misafen.Data.Sqlite
 				{
 					this.mySqliteCommand = new SQLiteCommand(sqlStr, this.myConnection);
 						this.mySqliteCommand.CommandType = ct;
+						if (parameter != null)
+							this.mySqliteCommand.Parameters.AddRange(parameter);
 
 						// The command is already bound to this connection, so the null check only
 						// guards the open call.
@@ -148,9 +150,9 @@ namespace Misafen.Data.Sqlite
 				}
 				finally
 				{
-					// The connection is always closed afterwards, so a scalar read cannot take
-					// part in a transaction started by BeginTransaction.
-					if (this.myConnection != null)
+					// The connection stays open only inside a transaction started by
+					// BeginTransaction.
+					if (this.myConnection != null && this.myTransaction == null)
 					{
 						if (this.myConnection.State == ConnectionState.Open)
 						{
@@ -414,6 +416,8 @@ namespace Misafen.Data.Sqlite
 				{
 					this.mySqliteCommand = new SQLiteCommand(sqlStr, this.myConnection);
 					this.mySqliteCommand.CommandType = ct;
+					if (parameter != null)
+						this.mySqliteCommand.Parameters.AddRange(parameter);
 						if (this.myConnection.State != ConnectionState.Open)
 						{
 							this.myConnection.Open();
@@ -441,12 +445,12 @@ namespace Misafen.Data.Sqlite
 				}
 				finally
 				{
-					if (this.myConnection != null)
+					// Inside a transaction started by BeginTransaction the connection stays open, so
+					// the statement is held in it.
+					if (this.myConnection != null && this.myTransaction == null)
 					{
 						if (this.myConnection.State == ConnectionState.Open)
 						{
-							// Closing after each statement means statements run through here are
-							// not held inside the transaction opened by BeginTransaction.
 							this.myConnection.Close();
 						}
 					}
@@ -466,12 +470,12 @@ namespace Misafen.Data.Sqlite
 
 			}
 			/// <summary>
-			/// Uses CommandType.StoredProcedure even though SQLite has no stored procedures. The
-			/// parameter array is also never added to the command by the general overload.
+			/// SQLite has no stored procedures, so the statement runs as text with the parameters
+			/// bound.
 			/// </summary>
 			public int ExecuteNonQuery(string strSProc, SQLiteParameter[] parameter, ref string sError)
 			{
-				return ExecuteNonQuery(strSProc, CommandType.StoredProcedure, parameter, ref sError);
+				return ExecuteNonQuery(strSProc, CommandType.Text, parameter, ref sError);
 			}
 			#endregion
 			#region DataReader adapter DataSet
@@ -539,10 +543,8 @@ namespace Misafen.Data.Sqlite
 							myDataColumn.Unique = Convert.ToBoolean((dt.Rows[i]["IsUnique"].ToString() == "") ? "false" : dt.Rows[i]["IsUnique"]);
 							myDataColumn.AllowDBNull = Convert.ToBoolean(dt.Rows[i]["AllowDBNull"]);
 							myDataColumn.ReadOnly = Convert.ToBoolean(dt.Rows[i]["IsReadOnly"]);
-							// Uses the DataType of the schema table's ColumnName column rather
-							// than the source column's type, so every column ends up the same type
-							// as the name field.
-							myDataColumn.DataType = dt.Columns["ColumnName"].DataType;
+							// The source column's own type from the schema row.
+							myDataColumn.DataType = (Type)dt.Rows[i]["DataType"];
 							alstrCName.Add(myDataColumn.ColumnName);
 							tablica.Columns.Add(myDataColumn);
 						}
@@ -610,12 +612,15 @@ namespace Misafen.Data.Sqlite
 				{
 					sError = SqlDsEx.Message;
 					Log.Log.Add(SqlDsEx, "DataReader(): " + sqlStr);
+					// No reader will close the connection opened above
+					this.CloseConn();
 					return null;
 				}
 				catch (Exception ex)
 				{
 					sError = ex.Message;
 					Log.Log.Add(ex, "DataReader(): " + sqlStr);
+					this.CloseConn();
 					return null;
 				}
 			}
@@ -693,6 +698,8 @@ namespace Misafen.Data.Sqlite
 			}
 			finally
 			{
+				if (this.myDataReader != null)
+					this.myDataReader.Close();
 				if (this.myConnection != null)
 				{
 					if (this.myConnection.State == ConnectionState.Open)
@@ -755,7 +762,7 @@ namespace Misafen.Data.Sqlite
 				}
 
 				// Open is called unconditionally, so calling this while the connection is already
-				// open raises an exception.
+				// open, inside another transaction, raises an exception.
 				this.myConnection.Open();
 				this.myTransaction = this.myConnection.BeginTransaction();
 			}
@@ -763,9 +770,11 @@ namespace Misafen.Data.Sqlite
 			{
 				if (this.myTransaction != null)
 				{
-					// The transaction field is not cleared and the connection is not closed here,
-					// so the connection stays open after a commit or rollback.
+					// The transaction ends and its connection is closed, so BeginTransaction can
+					// start the next one.
 					this.myTransaction.Commit();
+					this.myTransaction = null;
+					this.CloseConn();
 				}
 			}
 			public void RollBackTransaction()
@@ -773,6 +782,8 @@ namespace Misafen.Data.Sqlite
 				if (this.myTransaction != null)
 				{
 					this.myTransaction.Rollback();
+					this.myTransaction = null;
+					this.CloseConn();
 				}
 			}
 			#endregion
