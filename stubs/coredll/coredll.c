@@ -1,5 +1,5 @@
 /*
- * Stand-in for Windows CE's coredll.dll (and kernel32's Beep), built as libcoredll.so so that
+ * Stand-in for Windows CE's coredll.dll, built as libcoredll.so so that
  * Mono finds it for [DllImport("coredll.dll")] beside the Inventory program. It exports only the
  * functions the project imports. Window, keyboard and sound calls succeed and change nothing;
  * power is reported as on AC at 100 %; tick count, memory and system info come from this Linux
@@ -10,6 +10,7 @@
 #include <fcntl.h>
 #include <stdint.h>
 #include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
 #include <sys/file.h>
 #include <sys/sysinfo.h>
@@ -24,14 +25,16 @@
 /* ---- power ---------------------------------------------------------------------------- */
 
 /* SYSTEM_POWER_STATUS_EX2 starts with ACLineStatus, BatteryFlag and BatteryLifePercent;
- * SYSTEM_POWER_STATUS_EX has the same first twelve fields. */
+ * SYSTEM_POWER_STATUS_EX has the same first twelve fields. The environment variable
+ * COREDLL_BATTERY_FLAG replaces the battery flags. */
 static void fill_power_status(uint8_t *status, uint32_t length)
 {
+    const char *flag = getenv("COREDLL_BATTERY_FLAG");
     memset(status, 0, length);
     if (length >= 3)
     {
         status[0] = 1;    /* ACLineStatus: online */
-        status[1] = 0x08; /* BatteryFlag: charging */
+        status[1] = flag ? (uint8_t)strtol(flag, NULL, 0) : 0x09; /* BatteryFlag: high, charging */
         status[2] = 100;  /* BatteryLifePercent */
     }
 }

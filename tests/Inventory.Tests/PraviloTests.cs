@@ -61,6 +61,31 @@ namespace Inventory.Tests
         }
 
         [Fact]
+        public void TextLogger_without_multi_session_starts_the_file_anew_and_keeps_the_whole_session()
+        {
+            using (Baza b = new Baza(false))
+            {
+                string sLog = Path.Combine(b.Dir, "test.log");
+                File.WriteAllText(sLog, "stara sesija\n");
+                Log.MultiSession = false;
+                Log.AttachLogger(new TextLogger(sLog));
+                try
+                {
+                    Log.Add(Level.Message, "prvi");
+                    Log.Add(Level.Error, "drugi");
+                }
+                finally
+                {
+                    Log.Close(true);
+                    Log.MultiSession = true;
+                }
+                string[] linije = File.ReadAllLines(sLog);
+                Assert.StartsWith("* Log file oppened : ", linije[0]);
+                Assert.Equal(new[] { " - prvi", "<!>drugi" }, new[] { linije[2], linije[3] });
+            }
+        }
+
+        [Fact]
         public void SqliteHelper_binds_parameters_and_holds_statements_in_a_transaction()
         {
             using (Baza b = new Baza(false))
@@ -205,9 +230,19 @@ namespace Inventory.Tests
         }
 
         [Fact]
-        public void GetBatteryStatus_tells_percent_and_AC()
+        public void GetBatteryStatus_tells_percent_AC_and_critical_whatever_other_flags_are_set()
         {
+            // The stand-in reports High | Charging unless told otherwise
             Assert.Equal("100% AC ", Core.GetBatteryStatus());
+            Environment.SetEnvironmentVariable("COREDLL_BATTERY_FLAG", "12");
+            try
+            {
+                Assert.Equal("100% AC CRITICAL", Core.GetBatteryStatus());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("COREDLL_BATTERY_FLAG", null);
+            }
         }
 
         [Fact]

@@ -270,7 +270,7 @@ namespace Misafen.Device
 
         [DllImport("coredll.dll")]
         public static extern void GlobalMemoryStatus(ref MEMORYSTATUS lpBuffer);
-        [DllImport("kernel32.dll")]
+        [DllImport("coredll.dll")]
         static extern bool Beep(int freq, int duration);
 
         /// <summary>
@@ -1039,17 +1039,17 @@ namespace Misafen.Device
                sStatus = ps.BatteryLifePercent + "%";
             }
 
-            // Each suffix needs its own full-size read. With both reads done, the result has the
-            // form "85% AC ", "85%  CRITICAL" or "85%  ".
+            // Each suffix needs its own full-size read, and tests its own bit of the flags. With
+            // both reads done, the result has the form "85% AC ", "85%  CRITICAL" or "85%  ".
             if (GetSystemPowerStatusEx2(ps2, (uint)Marshal.SizeOf(ps2), false) ==
             (uint)Marshal.SizeOf(ps2))
             {
-                sStatus +=  ps2.BatteryFlag == 0x08 ? " AC" : " ";
+                sStatus +=  (ps2.BatteryFlag & 0x08) != 0 ? " AC" : " ";
             }
             if (GetSystemPowerStatusEx2(ps2, (uint)Marshal.SizeOf(ps2), false) ==
             (uint)Marshal.SizeOf(ps2))
             {
-                sStatus += ps2.BatteryFlag == 0x04 ? " CRITICAL" : " ";
+                sStatus += (ps2.BatteryFlag & 0x04) != 0 ? " CRITICAL" : " ";
             }
             
             return sStatus;
@@ -1066,8 +1066,10 @@ namespace Misafen.Device
 
             Output[1] = 0x01;
 
-            KernelIoControl(IOCTL_HAL_GET_DEVICEID,
-                IntPtr.Zero, 0, Output, OutSize, ref BytesReturned);
+            // A failed call gives null, as in Misafen_GetDeviceID, not an ID from an unfilled buffer
+            if (!KernelIoControl(IOCTL_HAL_GET_DEVICEID,
+                IntPtr.Zero, 0, Output, OutSize, ref BytesReturned))
+                return null;
 
             // The reply header is read with BitConverter in machine byte order. It holds the
             // preamble size at offset 4, the data offset at 0xC and the data length at 0x10, all
@@ -1232,8 +1234,8 @@ namespace Misafen.Device
                 Flags = (int)KeyEvents.Silent;
 
             // The key-down event must come before the key-up event so the pair forms one press.
-            Core.keybd_event(VirtualKey, 0, 0, Flags);
-            Core.keybd_event(VirtualKey, 0, (int)KeyEvents.KeyUp, Flags);
+            Core.keybd_event(VirtualKey, 0, Flags, 0);
+            Core.keybd_event(VirtualKey, 0, (int)KeyEvents.KeyUp | Flags, 0);
         }
         #endregion
 

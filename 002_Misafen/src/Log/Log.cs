@@ -42,16 +42,16 @@ namespace Misafen.Log
         }
         public static void Add(Level infoLevel, string text)
         {
-            try
+            // The catch is inside the loop, so a logger that throws does not keep the entry from
+            // the loggers after it.
+            foreach (ILogger logger in loggers)
             {
-                // The catch is outside the loop, so a logger that throws keeps the entry from
-                // reaching the loggers after it.
-                foreach (ILogger logger in loggers)
+                try
                 {
                     logger.AddText(infoLevel, text);
                 }
+                catch { }
             }
-            catch  { }
         }
         public static void Add(Exception ex, string text)
         {
@@ -60,9 +60,8 @@ namespace Misafen.Log
                 foreach (ILogger logger in loggers)
                 {
                     logger.AddText(Level.Exception, "Exception occured");
-                    // A null text throws here and is swallowed, so only the first line gets
-                    // logged.
-                    if (text.Length > 0)
+                    // A null or empty text skips the user-message line.
+                    if (!String.IsNullOrEmpty(text))
                     {
                         logger.AddText(Level.Exception, "\tUser message : " + text);
                     }
@@ -97,15 +96,15 @@ namespace Misafen.Log
 
         public static void Close(bool emptyAll) 
         {
-            try
+            // Each logger is closed even when one before it throws, then the list is emptied.
+            foreach (ILogger logger in loggers)
             {
-                foreach (ILogger logger in loggers)
+                try
                 {
                     logger.Close();
                 }
+                catch { }
             }
-            catch { }
-            // This runs outside the try, so the list is emptied even when a Close throws.
             if (emptyAll) { loggers.Clear(); }
         }
 
@@ -135,17 +134,18 @@ namespace Misafen.Log
 
         public static void Open() 
         {
-            try
+            // Each logger is opened even when one before it throws.
+            foreach (ILogger logger in loggers)
             {
-                foreach (ILogger logger in loggers)
+                try
                 {
                     logger.MultiSession = multiSession;
                     logger.TimeStamp = timeStamp;
                     logger.SplitByDay = splitByDay;
                     logger.Open();
                 }
+                catch { }
             }
-            catch { }
         }
 
         public static bool SplitByDay

@@ -20,6 +20,11 @@ namespace Misafen.Log
         private static bool splitByDay;
         private bool timeStamp = false;
         private StreamWriter writer;
+        /// <summary>
+        /// Set once the session's first open has started the file, so later opens append even
+        /// with multiSession off.
+        /// </summary>
+        private bool sessionOpened;
 
         public TextLogger()
         {
@@ -86,6 +91,9 @@ namespace Misafen.Log
             }
             catch (Exception)
             {
+                // A failed write still releases the file.
+                try { writer.Close(); } catch { }
+                writer = null;
                 // Any failure while writing shows the text in a message box instead of throwing.
                 System.Windows.Forms.MessageBox.Show("LOG: "+text);
             }
@@ -93,7 +101,7 @@ namespace Misafen.Log
 
         void ILogger.Close()
         {
-            if (writer != null)
+            if (sessionOpened)
             {
                 OpenFile();
                 writer.WriteLine("------------------------------------------------------------");
@@ -105,6 +113,8 @@ namespace Misafen.Log
 
         void ILogger.Open()
         {
+            // A new session: without multiSession the file is started anew.
+            sessionOpened = false;
             OpenFile();
             writer.WriteLine("* Log file oppened : " + DateTime.Now.ToLongTimeString() + " | "
                               + DateTime.Now.ToLongDateString() + " *");
@@ -136,16 +146,17 @@ namespace Misafen.Log
 
             try
             {
-                if (multiSession)
+                if (multiSession || sessionOpened)
                 {
                     // Append keeps earlier content, while Create replaces the file with an empty
-                    // one.
+                    // one, and only at the start of a session.
                     writer = new StreamWriter(new FileStream(writingFilename, FileMode.Append, FileAccess.Write));
                 }
                 else
                 {
                     writer = new StreamWriter(new FileStream(writingFilename, FileMode.Create, FileAccess.Write));
                 }
+                sessionOpened = true;
             }
             catch (Exception exception)
             {
