@@ -125,6 +125,19 @@ namespace WindowsSync.Tests
         }
 
         [Fact]
+        public void The_import_runs_when_its_log_cannot_be_written()
+        {
+            using (Mapa m = new Mapa())
+            {
+                m.Datoteka("artikli.csv", "A1;KAVA;24.99;385002\n");
+                // A file where the log folder should be
+                File.WriteAllText(Path.Combine(m.Dir, "Log"), "");
+                Assert.Equal(0, m.Pokreni());
+                Assert.Equal(new[] { "A1|KAVA|24.99|385002" }, m.Artikli());
+            }
+        }
+
+        [Fact]
         public void A_line_with_too_few_fields_fails_with_its_number_and_imports_nothing()
         {
             using (Mapa m = new Mapa())
@@ -172,6 +185,53 @@ namespace WindowsSync.Tests
         }
 
         [Fact]
+        public void SqliteHelper_runs_on_after_an_import_with_bound_parameters_and_typed_tables()
+        {
+            string sDir = Temp();
+            string sDb = Path.Combine(sDir, "a.db"), sPrazna = Path.Combine(sDir, "prazna.txt");
+            File.WriteAllText(sPrazna, "");
+            SQLiteConnection.CreateFile(sDb);
+            SqliteHelper sh = new SqliteHelper();
+            sh.SetConnectionStringbyPath(sDb);
+            string sError = "";
+            int nLinija = 0;
+            Assert.True(sh.FastInsertFromASCIIFile(sPrazna, 1250, ref sError, ref nLinija));
+            Assert.True(sh.CreateTable("CREATE TABLE t (id integer, naziv text)", ref sError), sError);
+
+            Assert.Equal(1, sh.ExecuteNonQuery("INSERT INTO t VALUES (@id, @naziv)", new[] { new SQLiteParameter("@id", 7), new SQLiteParameter("@naziv", "KAVA") }, ref sError));
+            Assert.Equal("KAVA", sh.ExeScalar("SELECT naziv FROM t WHERE id = @id", CommandType.Text, new[] { new SQLiteParameter("@id", 7) }, ref sError));
+            DataTable t = sh.GetDataTableWithDataReader("SELECT id, naziv FROM t", ref sError);
+            Assert.Equal(typeof(long), t.Columns["id"].DataType);
+            Assert.Equal(7L, t.Rows[0]["id"]);
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
+        public void Log_without_a_file_name_or_multi_session_keeps_the_whole_session()
+        {
+            string sDir = Temp();
+            string sLog = Path.Combine(sDir, "w.log");
+            File.WriteAllText(sLog, "stara sesija\n");
+            Log.sFileName = "";
+            Log.MultiSession = false;
+            Log.AttachLogger(new TextLogger(sLog));
+            try
+            {
+                Log.Add(Level.Message, "prvi");
+                Log.Add(Level.Error, "drugi");
+            }
+            finally
+            {
+                Log.Close(true);
+            }
+            string[] linije = File.ReadAllLines(sLog);
+            Assert.StartsWith("* Log file oppened : ", linije[0]);
+            Assert.Equal(new[] { " - prvi", "<!>drugi" }, new[] { linije[2], linije[3] });
+            Directory.Delete(sDir, true);
+        }
+
+        [Fact]
         public void CreateInsertCE_quotes_values_and_writes_dates_month_first()
         {
             DataTable t = new DataTable("artikli");
@@ -197,6 +257,16 @@ namespace WindowsSync.Tests
             q.SQLCommand.Parameters.Add(new SQLiteParameter("b"));
             Assert.True(q.FillParameters(dr));
             Assert.Equal("2", q.SQLCommand.Parameters["b"].Value);
+
+            // A command given with a connection, or the default one, runs on that connection
+            using (SQLiteConnection c = new SQLiteConnection("Data Source=:memory:"))
+            {
+                c.Open();
+                Assert.Equal(1L, new QueryWithParameter(c, new SQLiteCommand("SELECT 1")).SQLCommand.ExecuteScalar());
+                SQLiteCommand cmd = new QueryWithParameter(c).SQLCommand;
+                cmd.CommandText = "SELECT 2";
+                Assert.Equal(2L, cmd.ExecuteScalar());
+            }
         }
 
         [Fact]

@@ -14,6 +14,10 @@ namespace Misafen.Log
         private static bool multiSession = false;
         private static bool splitByDay = false;
         private static bool timeStamp = false;
+        /// <summary>
+        /// Set while DeleteLog logs its own error, so that entry does not start the clean-up again.
+        /// </summary>
+        private static bool bBrisanjeGreska = false;
 
         #region Public
 
@@ -43,7 +47,15 @@ namespace Misafen.Log
             }
             catch (Exception ex)
             {
-                Log.Add(ex, "DeleteLog()");
+                bBrisanjeGreska = true;
+                try
+                {
+                    Log.Add(ex, "DeleteLog()");
+                }
+                finally
+                {
+                    bBrisanjeGreska = false;
+                }
                 return 2; //error somewhere inside function
             }
             
@@ -53,7 +65,7 @@ namespace Misafen.Log
 
         /// <summary>
         /// After each entry, the finally block runs DeleteLog on the folder of sFileName with a
-        /// 5-day retention.
+        /// 5-day retention, once sFileName is set and unless the entry is DeleteLog's own error.
         /// </summary>
         public static void Add(Level infoLevel, string text)
         {
@@ -74,7 +86,7 @@ namespace Misafen.Log
             }
             finally
             {
-                
+                if (!bBrisanjeGreska && !String.IsNullOrEmpty(sFileName))
                     DeleteLog(Path.GetDirectoryName(Path.GetFullPath(@sFileName)), 5);
                
             }
@@ -105,7 +117,7 @@ namespace Misafen.Log
             }
             finally
             {
-               
+                if (!bBrisanjeGreska && !String.IsNullOrEmpty(sFileName))
                     DeleteLog(Path.GetDirectoryName(Path.GetFullPath(@sFileName)), 5);
               
             }

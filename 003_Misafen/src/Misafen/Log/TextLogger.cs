@@ -23,6 +23,16 @@ namespace Misafen.Log
 
 		#region Instance variables
         private StreamWriter writer;
+		/// <summary>
+		/// Set once the session's first open has started the file, so later opens append even
+		/// with multiSession off.
+		/// </summary>
+		private bool sessionOpened;
+		/// <summary>
+		/// Set while this logger's own write error is passed to Log.Add, so that entry's failure
+		/// here is not passed on again.
+		/// </summary>
+		private bool bJavljaGresku;
 		#endregion
 
 
@@ -100,7 +110,7 @@ namespace Misafen.Log
 
 		/// <summary>
 		/// The file is opened and closed around each message, so nothing stays buffered between
-		/// writes. Failures are passed to Log.Add instead of being thrown to the caller.
+		/// writes. Failures are passed to Log.Add once instead of being thrown to the caller.
 		/// </summary>
 		void ILogger.AddText(Level level, string text)
 		{
@@ -126,14 +136,28 @@ namespace Misafen.Log
 			}
 			catch (Exception e)
 			{
-				Log.Add(e, "AddText()");
+				// A failed write still releases the file.
+				try { writer.Close(); } catch { }
+				writer = null;
+				if (!bJavljaGresku)
+				{
+					bJavljaGresku = true;
+					try
+					{
+						Log.Add(e, "AddText()");
+					}
+					finally
+					{
+						bJavljaGresku = false;
+					}
+				}
 			}
 		}
 
 
 		void ILogger.Close()
 		{
-			if (writer != null)
+			if (sessionOpened)
 			{
 				OpenFile();
 
@@ -153,6 +177,8 @@ namespace Misafen.Log
 				Directory.CreateDirectory(directoryName);
 			}
 			
+			// A new session: without multiSession the file is started anew.
+			sessionOpened = false;
 			OpenFile();
 
             writer.WriteLine("* Log file oppened : " + DateTime.Now.ToLongTimeString() + " | " + DateTime.Now.ToLongDateString() + " *");
@@ -200,7 +226,7 @@ namespace Misafen.Log
 			// Append is logger property
 			try
             {
-				if (multiSession)
+				if (multiSession || sessionOpened)
 				{
 					writer = new StreamWriter(new FileStream(filename, FileMode.Append, FileAccess.Write));
 				}
@@ -208,6 +234,7 @@ namespace Misafen.Log
 				{
 					writer = new StreamWriter(new FileStream(filename, FileMode.Create, FileAccess.Write));
 				}
+				sessionOpened = true;
             }
             catch (Exception e)
             {

@@ -38,6 +38,7 @@ namespace Misafen.Data.Sqlite
         {
             InitializeFields();
             sqlConn = conn;
+            sqlComm.Connection = sqlConn;
         }
 
         public QueryWithParameter(SQLiteConnection conn, SQLiteCommand comm)
@@ -45,6 +46,7 @@ namespace Misafen.Data.Sqlite
             InitializeFields();
             sqlComm = comm;
             sqlConn = conn;
+            sqlComm.Connection = sqlConn;
         }
     
         private void InitializeFields()

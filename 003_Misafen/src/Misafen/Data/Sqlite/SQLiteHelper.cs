@@ -44,8 +44,8 @@ namespace Misafen.Data.Sqlite
 
         /// <summary>
         /// Returns the first column of the first row. On any failure it returns null and puts the
-        /// message in sError; success sets sError to "OK". The parameter array is not attached to
-        /// the command.
+        /// message in sError; success sets sError to "OK". The parameter array replaces the shared
+        /// command's parameters.
         /// </summary>
         public object ExeScalar(string sqlStr, CommandType ct, System.Data.SQLite.SQLiteParameter[] parameter, ref string sError)
         {
@@ -55,6 +55,9 @@ namespace Misafen.Data.Sqlite
 
                 mySqliteCommand.CommandText = sqlStr;
                 mySqliteCommand.CommandType = ct;
+                mySqliteCommand.Parameters.Clear();
+                if (parameter != null)
+                    mySqliteCommand.Parameters.AddRange(parameter);
                 // Open throws if the shared connection is already open, and that case ends in the
                 // catch with a null result.
                 myConnection.Open();
@@ -255,7 +258,8 @@ namespace Misafen.Data.Sqlite
                 using (System.Data.SQLite.SQLiteTransaction transaction = myConnection.BeginTransaction())
                 {
                     // From here on, the mySqliteCommand field refers to this new command, which is
-                    // disposed when the using block ends.
+                    // disposed when the using block ends; the finally block gives the field a new
+                    // command for later calls.
                     using (System.Data.SQLite.SQLiteCommand cmd = mySqliteCommand = myConnection.CreateCommand())
                     {
 
@@ -357,6 +361,7 @@ namespace Misafen.Data.Sqlite
             }
             finally
             {
+                mySqliteCommand = new System.Data.SQLite.SQLiteCommand();
                 if (myConnection.State != System.Data.ConnectionState.Closed)
                 {
                     myConnection.Close();
@@ -378,6 +383,8 @@ namespace Misafen.Data.Sqlite
                 myCommand.Connection = this.Connection;
                 myCommand.CommandType = ct;
                 myCommand.CommandText = sqlStr;
+                if (parameter != null)
+                    myCommand.Parameters.AddRange(parameter);
 
                 Connection.Open();
 
@@ -419,12 +426,12 @@ namespace Misafen.Data.Sqlite
         }
 
         /// <summary>
-        /// Runs with CommandType.StoredProcedure. The parameter array is not attached to the
-        /// command.
+        /// SQLite has no stored procedures, so the statement runs as text with the parameter
+        /// array bound.
         /// </summary>
         public int ExecuteNonQuery(string strSProc, System.Data.SQLite.SQLiteParameter[] parameter, ref string sError)
         {
-            return ExecuteNonQuery(strSProc, CommandType.StoredProcedure, parameter, ref sError);
+            return ExecuteNonQuery(strSProc, CommandType.Text, parameter, ref sError);
         }
         #endregion
         /// <summary>
@@ -480,7 +487,7 @@ namespace Misafen.Data.Sqlite
                         newDataColumn.Unique = Convert.ToBoolean(schemaDataTable.Rows[i]["IsUnique"].ToString() == "" ? "false" : schemaDataTable.Rows[i]["IsUnique"]);
                         newDataColumn.AllowDBNull = Convert.ToBoolean(schemaDataTable.Rows[i]["AllowDBNull"]);
                         newDataColumn.ReadOnly = Convert.ToBoolean(schemaDataTable.Rows[i]["IsReadOnly"]);
-                        newDataColumn.DataType = schemaDataTable.Columns["ColumnName"].DataType;
+                        newDataColumn.DataType = (Type)schemaDataTable.Rows[i]["DataType"];
 
                         ColumnNameList.Add(newDataColumn.ColumnName);
 
@@ -617,6 +624,7 @@ namespace Misafen.Data.Sqlite
                 {
                     naziv = myReader["naziv"].ToString();
                 }
+                myReader.Close();
 
                 return naziv;
             }
@@ -670,6 +678,7 @@ namespace Misafen.Data.Sqlite
                 {
                     kolicina = myReader["kolicina"].ToString();
                 }
+                myReader.Close();
 
                 return kolicina;
             }
@@ -725,6 +734,7 @@ namespace Misafen.Data.Sqlite
                     naziv = myReader["naziv"].ToString();
                     sNazivi = sNazivi + naziv +  ",";
                 }
+                myReader.Close();
 
                 return sNazivi;
             }
