@@ -190,7 +190,7 @@ namespace Inventory.Tests
                 pregled.CurrentCell = new DataGridCell(1, 0);
                 Ui.DoubleClick(pregled);
                 Ui.Enter(f.Kolicina, "5");
-                Assert.Equal("3850001000011", zadnji.Items[0].Text);
+                Assert.Equal(new[] { "3850001000011", "5", "ČOKOLADA MLIJEČNA", "A100" }, new[] { zadnji.Items[0].Text, zadnji.Items[0].SubItems[1].Text, zadnji.Items[0].SubItems[2].Text, zadnji.Items[0].SubItems[3].Text });
                 zadnji.Items[0].Selected = true;
                 Ui.ItemActivate(zadnji);
                 Assert.Equal(new[] { "3850001000028|2|KAVA|A101|24.99|" }, b.Izlazni());
@@ -204,9 +204,19 @@ namespace Inventory.Tests
             using (Forma f = new Forma(b))
             {
                 f.Unos("3850001000011", "3");
-                f.Unos("3850001000028", "2.5");
-                Ui.KeyDown(f.Barkod, Keys.F3);
-                Assert.Equal("INFO: Zbroj je: \n\r" + (3 * 12.50 + 2.5 * 24.99), f.Boxes.Shown[0]);
+                f.Unos("3850001000028", "2,5");
+                // On a device set to Croatian, where the decimal separator is a comma
+                System.Globalization.CultureInfo kultura = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("hr-HR");
+                try
+                {
+                    Ui.KeyDown(f.Barkod, Keys.F3);
+                    Assert.Equal("INFO: Zbroj je: \n\r" + (3 * 12.50 + 2.5 * 24.99), f.Boxes.Shown[0]);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = kultura;
+                }
 
                 Ui.KeyDown(f.Barkod, Keys.F7);
                 Assert.StartsWith("POTVRDA: ", f.Boxes.Shown[1]);

@@ -51,6 +51,8 @@ namespace WindowsSync.Tests
         {
             ProcessStartInfo psi = new ProcessStartInfo("mono", "WindowsSync.exe");
             psi.WorkingDirectory = Dir;
+            // As on a PC set to Croatian, where the decimal separator is a comma
+            psi.EnvironmentVariables["LANG"] = "hr_HR.UTF-8";
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = psi.RedirectStandardError = true;
             using (Process p = Process.Start(psi))

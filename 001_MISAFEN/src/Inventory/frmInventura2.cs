@@ -459,7 +459,8 @@ namespace Inventory
                 {
                     foreach (clsIzlazniPodaci m in allData)
                     {
-                        dZbrojPrice += Convert.ToDouble(m.Kolicina.ToString()) * Convert.ToDouble(m.Cijena.ToString());
+                        // Stored with a decimal point whatever the device's culture
+                        dZbrojPrice += Convert.ToDouble(m.Kolicina.ToString(), System.Globalization.CultureInfo.InvariantCulture) * Convert.ToDouble(m.Cijena.ToString(), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     RestoreLabel(lblMessage);
                     return dZbrojPrice;
@@ -1305,6 +1306,13 @@ namespace Inventory
             {
                 DataGridCell cell = this.dgPregled.CurrentCell;
                 cIP.Id = (int)dgPregled[cell.RowNumber, 0];
+                // The edited row is the article then shown as the last one
+                cUTmp = new clsUlazniPodaci();
+                cUTmp.Sifra = (string)dgPregled[cell.RowNumber, 1];
+                cUTmp.Naziv = (string)dgPregled[cell.RowNumber, 3];
+                cUTmp.Cijena = (string)dgPregled[cell.RowNumber, 4];
+                cUTmp.Jedinica_mjere = (string)dgPregled[cell.RowNumber, 6];
+                cUTmp.Zaliha = (string)dgPregled[cell.RowNumber, 7];
                 txtBarkod.Text = (string)dgPregled[cell.RowNumber, 5];
                 txtKolicina.Text = (string)dgPregled[cell.RowNumber, 2];
                 txtBoxDesc.Text = (string)dgPregled[cell.RowNumber, 3];

@@ -308,7 +308,8 @@ namespace Misafen.Data.Sqlite
                                     sCijenaRobe = line.Substring(app._BarcodeFieldLen + app._NazivFieldLen, app._CijenaFieldLen);
                                     if (app._CijenaBezDecTocke == "YES")
                                     {
-                                        sCijenaRobe = Convert.ToString(Convert.ToDouble(sCijenaRobe) / 100);
+                                        // Stored with a decimal point, as the delimited file gives it, whatever the PC's culture
+                                        sCijenaRobe = Convert.ToString(Convert.ToDouble(sCijenaRobe) / 100, System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     sqlParameter_artikl_mpc.Value = sCijenaRobe;
 
