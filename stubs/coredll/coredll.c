@@ -2,7 +2,7 @@
  * Stand-in for Windows CE's coredll.dll, built as libcoredll.so so that
  * Mono finds it for [DllImport("coredll.dll")] beside the Inventory program. It exports only the
  * functions the project imports. Window, keyboard and sound calls succeed and change nothing;
- * power is reported as on AC at 100 %; tick count, memory and system info come from this Linux
+ * power is reported as on AC at 100 % (flags from COREDLL_BATTERY_FLAG, if set); tick count, memory and system info come from this Linux
  * machine; the device id comes from /etc/machine-id; a named mutex is a lock file shared between
  * processes; the clock is never set.
  */

@@ -95,24 +95,24 @@ namespace Inventory.Tests
             {
                 // The name search tab is taken off the form at load; put back, it works as designed
                 f.Tabovi.TabPages.Add((TabPage)Ui.Field(f.F, "tabPage_Naziv"));
-                TextBox naziv = f.C<TextBox>("txtBoxNaziv");
                 ListView nadeni = f.C<ListView>("sortListViewNaziv");
+                Action<string> izaberi = sNaziv =>
+                {
+                    f.Tabovi.SelectedIndex = 3;
+                    Ui.Enter(f.C<TextBox>("txtBoxNaziv"), sNaziv);
+                    nadeni.Items[0].Selected = true;
+                    Ui.ItemActivate(nadeni);
+                };
                 f.Unos("3850001000028", "1");
 
-                f.Tabovi.SelectedIndex = 3;
-                Ui.Enter(naziv, "čok");
-                nadeni.Items[0].Selected = true;
-                Ui.ItemActivate(nadeni);
+                izaberi("čok");
                 Assert.Equal("3850001000011", f.Barkod.Text);
                 Ui.Enter(f.Kolicina, "2");
                 Assert.Equal("3850001000011|2|ČOKOLADA MLIJEČNA|A100|12.50|", b.Izlazni()[0]);
 
                 // Without the price column the code is still found in the last column
                 Program.setfileSistemDef.IN_CIJENA_LEN = 0;
-                f.Tabovi.SelectedIndex = 3;
-                Ui.Enter(naziv, "kava");
-                nadeni.Items[0].Selected = true;
-                Ui.ItemActivate(nadeni);
+                izaberi("kava");
                 Assert.Equal("KAVA\r\nIntŠif: A101", f.Opis.Text);
                 Ui.Enter(f.Kolicina, "3");
                 Assert.Equal("3850001000028|3|KAVA|A101||", b.Izlazni()[0]);
