@@ -165,6 +165,15 @@ namespace Inventory.Tests
                 Ui.Enter(f.Kolicina, "0");
                 Assert.StartsWith("POTVRDA: ", f.Boxes.All);
                 Assert.Equal(new[] { "3850001000011|7|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
+
+                // An edit left with Esc leaves that row as it was, and the next scan is a new row
+                f.Tabovi.SelectedIndex = 1;
+                pregled.CurrentCell = new DataGridCell(0, 0);
+                Ui.DoubleClick(pregled);
+                Ui.Key(f.Kolicina, (char)27);
+                Ui.Key(f.Kolicina, (char)27);
+                f.Unos("3850001000028", "3");
+                Assert.Equal(new[] { "3850001000028|3|KAVA|A101|24.99|", "3850001000011|7|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
             }
         }
 

@@ -939,7 +939,7 @@ namespace Inventory
             {
                 this.txtKolicina.Text = "1";
             }
-            bUsaoUDuplikate = false;
+            bUsaoUDuplikate = bPregled = false;
             this.txtBoxDesc.Text = this.txtBarkod.Text = this.txtKolicina.Text = String.Empty;
             this.txtBoxBatch.Enabled = this.txtKolicina.Enabled = false;
             this.txtBarkod.Enabled = true;
@@ -1111,6 +1111,8 @@ namespace Inventory
                 }
                 else
                 {
+                    // Leaving the quantity box also ends an edit started in PREGLED
+                    bPregled = false;
                     txtKolicina.Enabled = false;
                     txtBarkod.Enabled = true;
                     txtBarkod.Focus();
