@@ -153,23 +153,18 @@ namespace Inventory.Tests
                 f.Tabovi.SelectedIndex = 1;
                 Assert.Equal("3850001000028", pregled[0, 5]);
                 Assert.Equal("3850001000011", pregled[1, 5]);
-                pregled.CurrentCell = new DataGridCell(1, 0);
-                Ui.DoubleClick(pregled);
+                f.Uredi(1);
                 Assert.Equal("1", f.Kolicina.Text);
                 Ui.Enter(f.Kolicina, "7");
                 Assert.Equal(new[] { "3850001000028|2|KAVA|A101|24.99|", "3850001000011|7|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
 
-                f.Tabovi.SelectedIndex = 1;
-                pregled.CurrentCell = new DataGridCell(0, 0);
-                Ui.DoubleClick(pregled);
+                f.Uredi(0);
                 Ui.Enter(f.Kolicina, "0");
                 Assert.StartsWith("POTVRDA: ", f.Boxes.All);
                 Assert.Equal(new[] { "3850001000011|7|ČOKOLADA MLIJEČNA|A100|12.50|" }, b.Izlazni());
 
                 // An edit left with Esc leaves that row as it was, and the next scan is a new row
-                f.Tabovi.SelectedIndex = 1;
-                pregled.CurrentCell = new DataGridCell(0, 0);
-                Ui.DoubleClick(pregled);
+                f.Uredi(0);
                 Ui.Key(f.Kolicina, (char)27);
                 Ui.Key(f.Kolicina, (char)27);
                 f.Unos("3850001000028", "3");
@@ -194,10 +189,7 @@ namespace Inventory.Tests
 
                 // After an edit in PREGLED the list shows that row, and that row is the one deleted
                 f.Unos("3850001000028", "2");
-                DataGrid pregled = f.C<DataGrid>("dgPregled");
-                f.Tabovi.SelectedIndex = 1;
-                pregled.CurrentCell = new DataGridCell(1, 0);
-                Ui.DoubleClick(pregled);
+                f.Uredi(1);
                 Ui.Enter(f.Kolicina, "5");
                 Assert.Equal(new[] { "3850001000011", "5", "ČOKOLADA MLIJEČNA", "A100" }, new[] { zadnji.Items[0].Text, zadnji.Items[0].SubItems[1].Text, zadnji.Items[0].SubItems[2].Text, zadnji.Items[0].SubItems[3].Text });
                 zadnji.Items[0].Selected = true;

@@ -134,6 +134,15 @@ namespace Inventory.Tests
             Ui.Enter(Kolicina, sKolicina);
         }
 
+        /// <summary>Opens PREGLED and double-clicks row nRed, which starts its edit.</summary>
+        public void Uredi(int nRed)
+        {
+            Tabovi.SelectedIndex = 1;
+            DataGrid pregled = C<DataGrid>("dgPregled");
+            pregled.CurrentCell = new DataGridCell(nRed, 0);
+            Ui.DoubleClick(pregled);
+        }
+
         public void Dispose()
         {
             if (!F.IsDisposed)
