@@ -122,7 +122,6 @@ namespace Inventory
                 if (PLATFORM == "PocketPC")
                 {
                     frm.Width = newWidth;
-                    frm.Width = newWidth;
                 }
                 else
                 {

@@ -119,7 +119,7 @@ namespace Inventory
 
             lVLastArticle.Items.Insert(0, itm);
         }
-        private void frmInventura1_Load(object sender, System.EventArgs e)
+        private void frmInventura2_Load(object sender, System.EventArgs e)
         {
             string sError = String.Empty;
             // Check if input file is present
@@ -219,7 +219,7 @@ namespace Inventory
             tsIstiArtikli.GridColumnStyles.Add(dgColIntSif);
             tsIstiArtikli.GridColumnStyles.Add(dgColCijena);
         }
-        private void frmInventura1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void frmInventura2_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Hide SIP to enable access to windows
             Program.myDevice.SIPHideKeyboard();
@@ -448,8 +448,7 @@ namespace Inventory
         {
             ShowUpozorenje(lblMessage,"~ Pričekajte,\n\rdohvaćam podatke ~");
             string _sError = "OK";
-            double dZbrojPrice;
-            dZbrojPrice=0;
+            double dZbrojPrice = 0;
             clsIzlazniPodaci local = new clsIzlazniPodaci();
             local.OpenIzlazConn(Program.setPostavke.Paths.DBPath);
             try
@@ -909,14 +908,14 @@ namespace Inventory
                 RadioButton tmp = (sender as RadioButton);
                 if (tmp.Checked)
                 {
-                    if ((sender as RadioButton).Name == "rbBC")
+                    if (tmp.Name == "rbBC")
                     {
                         this.lblBarcode.Text = "BC:";
                         this.rbBC.BackColor = Color.LawnGreen;
                         this.rBSifra.BackColor = Color.LightSteelBlue;
                         this.txtBarkod.Focus();
                     }
-                    if ((sender as RadioButton).Name == "rBSifra")
+                    if (tmp.Name == "rBSifra")
                     {
                         this.lblBarcode.Text = "Šifra:";
                         this.rBSifra.BackColor = Color.LawnGreen;
@@ -949,7 +948,6 @@ namespace Inventory
         {
             if (e.KeyChar == (char)27)
             {
-                TextBox aa = (TextBox)sender;
                 if (((TextBox)sender).Text != "")
                 {
                     ((TextBox)sender).Text = "";
@@ -1104,7 +1102,6 @@ namespace Inventory
             string _sError = "OK";
             if (e.KeyChar == (char)27)
             {
-                TextBox aa = (TextBox)sender;
                 if (((TextBox)sender).Text != "")
                 {
                     ((TextBox)sender).Text = "";
@@ -1209,7 +1206,6 @@ namespace Inventory
             string _sError = "OK";
             if (e.KeyChar == (char)27)
             {
-                TextBox aa = (TextBox)sender;
                 if (((TextBox)sender).Text != "")
                 {
                     ((TextBox)sender).Text = "";
@@ -1251,7 +1247,6 @@ namespace Inventory
         {
             if (e.KeyChar == (char)27)
             {
-                TextBox aa = (TextBox)sender;
                 if (((TextBox)sender).Text != "")
                 {
                     ((TextBox)sender).Text = "";
@@ -1360,7 +1355,7 @@ namespace Inventory
 
         private void dgPregled_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (e.KeyCode == (System.Windows.Forms.Keys)Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 this.tabControl1.SelectedIndex = 0;
             }
@@ -1400,7 +1395,7 @@ namespace Inventory
 
         private void dgIstiArtikli_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (e.KeyCode == (System.Windows.Forms.Keys)Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 this.tabControl1.SelectedIndex = 0;
             }
@@ -1449,7 +1444,7 @@ namespace Inventory
 
         private void frmInventura2_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            if (e.KeyCode == (System.Windows.Forms.Keys)Keys.Escape && tabControl1.TabPages[tabControl1.SelectedIndex].Name == "tabPage_MultiArticle")
+            if (e.KeyCode == Keys.Escape && tabControl1.TabPages[tabControl1.SelectedIndex].Name == "tabPage_MultiArticle")
             {
                 this.tabControl1.SelectedIndex = 0;
             }
@@ -1890,8 +1885,8 @@ namespace Inventory
             this.Name = "frmInventura2";
             this.Text = "Inventura 2";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Load += new System.EventHandler(this.frmInventura1_Load);
-            this.Closing += new System.ComponentModel.CancelEventHandler(this.frmInventura1_Closing);
+            this.Load += new System.EventHandler(this.frmInventura2_Load);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.frmInventura2_Closing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmInventura2_KeyDown);
             this.tabPage_Pregled.ResumeLayout(false);
             this.tabPage_Unos.ResumeLayout(false);
