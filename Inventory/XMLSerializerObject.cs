@@ -80,15 +80,13 @@ namespace Inventory
 
         private static Object LoadFromDocumentFormat(object serializableObject, string path)
         {
-            Object loadedObject = new Object();
             try
             {
                 using (TextReader reader = CreateTextReader(path))
                 {
                     XmlSerializer serializer = CreateXmlSerializer(serializableObject);
-                    loadedObject = (Object)serializer.Deserialize(reader);
+                    return serializer.Deserialize(reader);
                 }
-                return loadedObject;
             }
             catch (Exception ex)
             {
@@ -104,11 +102,9 @@ namespace Inventory
         /// <returns>TextReader for reading the XML</returns>
         private static TextReader CreateTextReader(string path)
         {
-            TextReader reader = null;
             // StreamReader throws when the file is missing. LoadFromDocumentFormat catches this
             // and returns null.
-            reader = new StreamReader(path);
-            return reader;
+            return new StreamReader(path);
         }
 
         /// <summary>
@@ -118,9 +114,7 @@ namespace Inventory
         /// <returns>TextWriter for writing the XML</returns>
         private static TextWriter CreateTextWriter(string path)
         {
-            TextWriter writer = null;
-            writer = new StreamWriter(path);
-            return writer;
+            return new StreamWriter(path);
         }
 
         /// <summary>
@@ -133,10 +127,7 @@ namespace Inventory
 
             // The runtime type is used, not the declared one. A null object therefore throws here,
             // and the calling method catches and logs it.
-            Type objectType = serializableObject.GetType();
-            XmlSerializer serializer = null;
-            serializer = new XmlSerializer(objectType);
-            return serializer;
+            return new XmlSerializer(serializableObject.GetType());
         }
         #endregion private methods
     }

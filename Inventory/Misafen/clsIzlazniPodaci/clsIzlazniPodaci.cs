@@ -147,11 +147,8 @@ namespace Misafen.clsIzlazniPodaci
 
         public bool CheckIfTableExists(string tableName, ref string sError)
         {
-            bool bOK = false;
             sError = "OK";
-            bOK = dh.CheckIfTableExist(tableName, ref sError);
-
-            return bOK;
+            return dh.CheckIfTableExist(tableName, ref sError);
         }
 
         /// <summary>

@@ -55,7 +55,6 @@ namespace Misafen.Log
 		/// <param name="filename"></param>
 		public TextLogger(string filename)
         {
-			this.filename = "Misafen.Log";
 			this.timeStamp = false;
 			this.filename = filename;
 			this.directoryName = Path.GetDirectoryName(filename);

@@ -185,9 +185,7 @@ namespace Misafen.Data.Sqlite
 			public bool createEverythigSQLite(string sSQLCreate,string sSQLCreateInBazaIndex, ref string sError)
 			{
 				sError = "OK";
-				bool bVariable = false;
-
-				bVariable = CreateDb(ref sError);
+				bool bVariable = CreateDb(ref sError);
 					if (bVariable)
 					{
 						bVariable = CreateTable(sSQLCreate, ref sError);

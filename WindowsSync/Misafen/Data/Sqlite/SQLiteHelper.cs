@@ -62,8 +62,7 @@ namespace Misafen.Data.Sqlite
                 // catch with a null result.
                 myConnection.Open();
 
-                object retVal;
-                retVal = mySqliteCommand.ExecuteScalar();
+                object retVal = mySqliteCommand.ExecuteScalar();
 
                 sError = "OK";
 
@@ -108,9 +107,7 @@ namespace Misafen.Data.Sqlite
         public bool createEverythigSQLite(string sqliteDBName, ref string sError)
         {
             sError = "OK";
-            bool returnValue = false;
-
-            returnValue = CreateDb(sqliteDBName, ref sError);
+            bool returnValue = CreateDb(sqliteDBName, ref sError);
 
             if (returnValue == true)
             {
@@ -170,8 +167,6 @@ namespace Misafen.Data.Sqlite
         /// </summary>
         public bool CreateTable(string sSQLCreate, ref string sError)
         {
-            string retVal = string.Empty;
-
             try
             {
                 mySqliteCommand.Connection = myConnection;
