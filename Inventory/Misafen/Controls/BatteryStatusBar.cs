@@ -180,12 +180,12 @@ namespace Misafen.Controls
 
         protected override void OnResize(EventArgs e)
         {
-            int any = 5;
+            int minRatio = 5;
 
             // Keeps the width at least five times the height; a 100-wide control is capped at 20
             // high.
-            if (this.Width > 0 && this.Height > 0 && this.Width / this.Height < any)
-                this.Height = this.Width / any;
+            if (this.Width > 0 && this.Height > 0 && this.Width / this.Height < minRatio)
+                this.Height = this.Width / minRatio;
         }
 
         private void timer_Tick(object sender, EventArgs e)

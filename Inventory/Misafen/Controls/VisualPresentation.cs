@@ -109,13 +109,13 @@ namespace Misafen.Controls
             try
             {
                 //Get the current date
-                System.DateTime A_myDate = System.DateTime.Now;
+                System.DateTime myDate = System.DateTime.Now;
                 //create a new date and time format provider to be used to format the date. 
                 //use a german culture
                 System.Globalization.DateTimeFormatInfo myProvider = new System.Globalization.CultureInfo("de-DE", false).DateTimeFormat;
 
                 //put the date into the label using the dateformat provider we just made.
-                this.lblDisplay.Text = A_myDate.ToString("dd.MM.yyyy HH:mm:ss", myProvider);
+                this.lblDisplay.Text = myDate.ToString("dd.MM.yyyy HH:mm:ss", myProvider);
             }
             catch { }
         }

@@ -1044,12 +1044,12 @@ namespace Misafen.Device
             if (GetSystemPowerStatusEx2(ps2, (uint)Marshal.SizeOf(ps2), false) ==
             (uint)Marshal.SizeOf(ps2))
             {
-                sStatus +=  (ps2.BatteryFlag & 0x08) != 0 ? " AC" : " ";
+                sStatus +=  (ps2.BatteryFlag & (byte)BatteryFlag.Charging) != 0 ? " AC" : " ";
             }
             if (GetSystemPowerStatusEx2(ps2, (uint)Marshal.SizeOf(ps2), false) ==
             (uint)Marshal.SizeOf(ps2))
             {
-                sStatus += (ps2.BatteryFlag & 0x04) != 0 ? " CRITICAL" : " ";
+                sStatus += (ps2.BatteryFlag & (byte)BatteryFlag.Critical) != 0 ? " CRITICAL" : " ";
             }
             
             return sStatus;
