@@ -883,7 +883,7 @@ namespace Misafen.Device
         /// </summary>
         public static bool RestoreWin(string sFirstFormName)
         {
-            bool iRet;
+            bool bRet;
             try
             {
 
@@ -896,17 +896,17 @@ namespace Misafen.Device
                 Core.SetWindowPos(hWnd, 0, 0, 0,
                     Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height,
                     0x0040);
-                iRet = true;
+                bRet = true;
             }
             catch (Exception ex)
             {
                 // Exceptions are shown to the user instead of being thrown, so the caller only
                 // sees false.
                 NS.Common.MBox.MB("RestoreWin" + ex.Message, 2);
-                iRet = false;
+                bRet = false;
             }
 
-            return iRet;
+            return bRet;
         }
         #endregion
 
